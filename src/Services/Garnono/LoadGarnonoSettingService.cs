@@ -7,7 +7,6 @@ namespace Garnono.Hamgamsaz.Services.Garnono
     using global::Garnono.Hamgamsaz.DAL.Garnono.ViewModels;
     using System.Collections.Generic;
     using DAL.Garnono.Model;
-    using DAL.Garnono.Model.BaseInformation;
 
     public class LoadGarnonoSettingService
     {

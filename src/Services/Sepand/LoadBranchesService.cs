@@ -16,7 +16,7 @@ namespace Garnono.Hamgamsaz.Services.Sepand
             List<SepandBranches> sepandBranches = new List<SepandBranches>();
             // The context is disposed when the block ends, so the list has to be built with ToList
             // inside the block and not queried lazily later.
-            using (SepandEntities context = new SepandEntities(Hamgamsaz.Utility.ConnectionString.GetConnectionStringForSepand().ModelConnectionString))
+            using (SepandEntities context = new SepandEntities(ConnectionString.GetConnectionStringForSepand().ModelConnectionString))
             {
                 sepandBranches = context.Branches.Select(b => new SepandBranches
                 {

@@ -12,7 +12,7 @@ namespace Garnono.Hamgamsaz.Services.Sepand
         public List<SepandSyncCategoryViewModel> GetSepandSyncableProducts()
         {
             List<SepandSyncCategoryViewModel> sepandSyncCategoryViewModels = new List<SepandSyncCategoryViewModel>();
-            using (SepandEntities context = new SepandEntities(Hamgamsaz.Utility.ConnectionString.GetConnectionStringForSepand().ModelConnectionString))
+            using (SepandEntities context = new SepandEntities(ConnectionString.GetConnectionStringForSepand().ModelConnectionString))
             {
                 // Loads the branch of each category and of each of its wares in the same query, so
                 // the name suffixes below need no extra round trips after the context is closed.

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Garnono.Hamgamsaz.DAL.Garnono.Model;
-using Garnono.Hamgamsaz.DAL.Garnono.Service;
-using Garnono.Hamgamsaz.DAL.Garnono.ViewModel;
 using Garnono.Hamgamsaz.DAL.Sepand.Model;
-using Garnono.Hamgamsaz.DAL.Sepand.Service;
 using Garnono.Hamgamsaz.DAL.Sepand.Viewmodels;
 using Garnono.Hamgamsaz.DAL.SepandGarnonoMiddle.Model;
 using Garnono.Hamgamsaz.DAL.SepandGarnonoMiddle.ViewModels;
@@ -14,6 +11,8 @@ using Garnono.Hamgamsaz.Services.Garnono;
 
 namespace Garnono.Hamgamsaz.Services.Sepand
 {
+    using Settings = global::Garnono.Hamgamsaz.DAL.SepandGarnonoMiddle.ViewModels.Settings;
+
     /// <summary>
     /// Builds accounting-ready facture view models from the sales database, resolving every line
     /// through the middle store's mapping to a merchandise code and then to an accounting
@@ -107,9 +106,9 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                             {
                                 throw new Exception($"توضیحات به شناسه {factureContainerDescripton.DESCRIPTION_ID} همگام سازی نشده است و یا وجود ندارد");
                             }
-                            int? MerchandiseId =
+                            int? descriptionMerchandiseId =
                                 Garnonodetailedsubjects.FirstOrDefault(p => p.Code == descriptionCode)?.Id;
-                            if (MerchandiseId == null)
+                            if (descriptionMerchandiseId == null)
                             {
                                 throw new Exception($"توضیحات به شناسه {factureContainerDescripton.DESCRIPTION_ID} همگام سازی نشده است و یا وجود ندارد");
                             }
@@ -118,7 +117,7 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                                 Quantity = Math.Abs(factureContainer.FACTURE_CONTAINER_WARE_QUANTITY_VC ?? 0),
                                 UnitPrice = factureContainerDescripton.DESCRIPTION_PRICE_IN ?? 0,
                                 ProductId = factureContainerDescripton.DESCRIPTION_ID, ProductType = ProductTypes.Description,
-                                MerchandiseId = (int) MerchandiseId,
+                                MerchandiseId = (int) descriptionMerchandiseId,
                                 DiscountPrice = 0,
                                 TaxPrice = 0,
                                 Description = "",
@@ -162,7 +161,7 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                     if (sepandFactureViewModel.ServicePrice > 0)
                     {
                         string serviceCode =
-                             sepandPriorData.SingleOrDefault(p => p.SepandId == (int)ServiceTypesKey.Service && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
+                             sepandPriorData.SingleOrDefault(p => p.SepandId == (int)ServiceVirtualId.ServicePrice && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
                         if (string.IsNullOrEmpty(serviceCode))
                         {
                             throw new Exception($"خدمات همگام سازی نشده است و یا وجود ندارد");
@@ -177,7 +176,7 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                         {
                             Quantity = 1,
                             UnitPrice = sepandFactureViewModel.ServicePrice,
-                            ProductId = (int)ServiceTypesKey.Service,
+                            ProductId = (int)ServiceVirtualId.ServicePrice,
                             ProductType = ProductTypes.Service,
                             MerchandiseId = (int)MerchandiseId,
                             DiscountPrice = 0,
@@ -194,7 +193,7 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                     if (sepandFactureViewModel.DeliveryPrice > 0)
                     {
                         string deliveryCode =
-                            sepandPriorData.SingleOrDefault(p => p.SepandId == (int)ServiceTypesKey.Delivery && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
+                            sepandPriorData.SingleOrDefault(p => p.SepandId == (int)ServiceVirtualId.DeliveryPrice && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
                         if (string.IsNullOrEmpty(deliveryCode))
                         {
                             throw new Exception($"خدمات همگام سازی نشده است و یا وجود ندارد");
@@ -210,7 +209,7 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                             Quantity = 1,
                             UnitPrice = sepandFactureViewModel.DeliveryPrice,
                             ProductType = ProductTypes.Service,
-                            ProductId = (int)ServiceTypesKey.Delivery,
+                            ProductId = (int)ServiceVirtualId.DeliveryPrice,
                             MerchandiseId = (int)MerchandiseId,
                             DiscountPrice = sepandFactureViewModel.DeliveryDiscountPrice,
                             Description = "delivery fee",

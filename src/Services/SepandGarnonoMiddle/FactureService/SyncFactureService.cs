@@ -13,6 +13,8 @@ using System.Data.Entity;
 
 namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
 {
+    using Settings = global::Garnono.Hamgamsaz.DAL.SepandGarnonoMiddle.ViewModels.Settings;
+
     public class SyncFactureService
     {
         /// <summary>

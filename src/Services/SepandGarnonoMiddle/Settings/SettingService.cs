@@ -3,7 +3,6 @@ using Garnono.Hamgamsaz.DAL.SepandGarnonoMiddle.Model;
 using Garnono.Hamgamsaz.DAL.SepandGarnonoMiddle.ViewModels.Settings;
 using Garnono.Hamgamsaz.Services.Garnono;
 using Garnono.Hamgamsaz.Services.Sepand;
-using Garnono.Hamgamsaz.Utility;
 
 namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.Settings
 {
