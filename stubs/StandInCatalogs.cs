@@ -52,21 +52,24 @@ namespace Garnono.Hamgamsaz.Stubs
         /// <summary>
         /// The file of the catalog a SQL Server connection string names. When the file is missing
         /// and "&lt;catalog&gt;.sql" lies beside the program, the file is made from that script
-        /// (unless <paramref name="runScript"/> is false).
         /// </summary>
-        public static string FileFor(string connectionString, bool runScript = true)
+        public static string FileFor(string connectionString)
         {
             DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = connectionString ?? "" };
-            CheckServer(Value(builder, "data source", "server", "address", "addr", "network address"));
-            string catalog = Value(builder, "initial catalog", "database");
-            if (string.IsNullOrWhiteSpace(catalog) || catalog == "." || catalog == ".." || catalog.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+            string server = Value(builder, "data source");
+            if (Array.IndexOf(LocalServers, (server ?? "").Trim().ToLowerInvariant()) < 0)
+            {
+                throw new InvalidOperationException("The SQL Server stand-in serves only this machine (localhost), not '" + server + "'.");
+            }
+            string catalog = Value(builder, "initial catalog");
+            if (string.IsNullOrWhiteSpace(catalog) || catalog.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
             {
                 throw new ArgumentException("The SQL Server stand-in needs a plain 'initial catalog' name, not '" + catalog + "'.");
             }
             string path = Path.Combine(DataFolder(), catalog + ".db");
             lock (Gate)
             {
-                if (runScript && !File.Exists(path))
+                if (!File.Exists(path))
                 {
                     RunScript(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, catalog + ".sql"), path);
                 }
@@ -89,15 +92,6 @@ namespace Garnono.Hamgamsaz.Stubs
                 command.CommandText = "SELECT count(*) FROM sqlite_master WHERE type = 'table'";
                 return Convert.ToInt64(command.ExecuteScalar()) > 0;
             }
-        }
-
-        /// <summary>
-        /// Deletes a catalog file, clearing SQLite's pools first.
-        /// </summary>
-        public static void Delete(string path)
-        {
-            SqliteConnection.ClearAllPools();
-            File.Delete(path);
         }
 
         /// <summary>
@@ -160,32 +154,10 @@ namespace Garnono.Hamgamsaz.Stubs
             File.Move(temporary, path);
         }
 
-        private static void CheckServer(string server)
+        private static string Value(DbConnectionStringBuilder builder, string key)
         {
-            string name = (server ?? "").Trim();
-            if (name.StartsWith("tcp:", StringComparison.OrdinalIgnoreCase))
-            {
-                name = name.Substring(4);
-            }
-            int end = name.IndexOfAny(new[] { '\\', ',' });
-            name = end >= 0 ? name.Substring(0, end) : name;
-            if (Array.IndexOf(LocalServers, name.ToLowerInvariant()) < 0 && !string.Equals(name, Environment.MachineName, StringComparison.OrdinalIgnoreCase))
-            {
-                throw new InvalidOperationException("The SQL Server stand-in serves only this machine (localhost), not '" + server + "'.");
-            }
-        }
-
-        private static string Value(DbConnectionStringBuilder builder, params string[] keys)
-        {
-            foreach (string key in keys)
-            {
-                object value;
-                if (builder.TryGetValue(key, out value))
-                {
-                    return Convert.ToString(value);
-                }
-            }
-            return null;
+            object value;
+            return builder.TryGetValue(key, out value) ? Convert.ToString(value) : null;
         }
 
         /// <summary>
@@ -211,11 +183,6 @@ namespace Garnono.Hamgamsaz.Stubs
             /// The shared SQLite transaction.
             /// </summary>
             internal SqliteTransaction Transaction { get; }
-
-            /// <summary>
-            /// Whether the transaction has been committed or rolled back.
-            /// </summary>
-            internal bool Ended { get; private set; }
 
             /// <summary>
             /// Commits here, so that a failure aborts the whole transaction with its cause.
@@ -266,7 +233,6 @@ namespace Garnono.Hamgamsaz.Stubs
             {
                 lock (Gate)
                 {
-                    Ended = true;
                     Shared.Remove(key);
                     try
                     {

@@ -58,7 +58,7 @@ namespace Garnono.Hamgamsaz.Stubs
         {
             get
             {
-                return Part("initial catalog") ?? Part("database") ?? "";
+                return Part("initial catalog") ?? "";
             }
         }
 
@@ -69,7 +69,7 @@ namespace Garnono.Hamgamsaz.Stubs
         {
             get
             {
-                return Part("data source") ?? Part("server") ?? "";
+                return Part("data source") ?? "";
             }
         }
 
@@ -102,12 +102,6 @@ namespace Garnono.Hamgamsaz.Stubs
         {
             get
             {
-                if (shared != null && shared.Ended)
-                {
-                    // The ambient transaction ended while this connection stayed open: go on alone.
-                    shared = null;
-                    own = StandInCatalogs.Open(StandInCatalogs.FileFor(connectionString));
-                }
                 return shared != null ? shared.Connection : own;
             }
         }
@@ -173,25 +167,6 @@ namespace Garnono.Hamgamsaz.Stubs
             shared = null;
             state = ConnectionState.Closed;
             OnStateChange(new StateChangeEventArgs(ConnectionState.Open, ConnectionState.Closed));
-        }
-
-        /// <summary>
-        /// Moves an open connection into the given transaction's shared connection.
-        /// </summary>
-        public override void EnlistTransaction(Transaction transaction)
-        {
-            // Nothing to do when closed, or already in a live shared connection.
-            if (state != ConnectionState.Open || transaction == null || Sqlite == shared?.Connection)
-            {
-                return;
-            }
-            if (local != null)
-            {
-                throw new InvalidOperationException("The connection has a local transaction already.");
-            }
-            shared = StandInCatalogs.Join(transaction, StandInCatalogs.FileFor(connectionString));
-            own.Dispose();
-            own = null;
         }
 
         /// <summary>

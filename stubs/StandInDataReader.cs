@@ -175,23 +175,7 @@ namespace Garnono.Hamgamsaz.Stubs
             }
             if (type == typeof(DateTime))
             {
-                return text != null ? DateTime.Parse(text, invariant, DateTimeStyles.AllowWhiteSpaces) : DateTime.FromOADate(Convert.ToDouble(value, invariant) - 2415018.5);
-            }
-            if (type == typeof(DateTimeOffset))
-            {
-                return DateTimeOffset.Parse(Convert.ToString(value, invariant), invariant);
-            }
-            if (type == typeof(TimeSpan))
-            {
-                return TimeSpan.Parse(Convert.ToString(value, invariant), invariant);
-            }
-            if (type == typeof(Guid))
-            {
-                return value is byte[] bytes ? new Guid(bytes) : Guid.Parse(Convert.ToString(value, invariant));
-            }
-            if (type == typeof(byte[]))
-            {
-                return text != null ? System.Text.Encoding.UTF8.GetBytes(text) : value;
+                return DateTime.Parse(text, invariant);
             }
             if (type == typeof(decimal) && value is double real)
             {
@@ -231,24 +215,14 @@ namespace Garnono.Hamgamsaz.Stubs
                     return typeof(short);
                 case "tinyint":
                     return typeof(byte);
-                case "bigint":
-                    return typeof(long);
                 case "bit":
                     return typeof(bool);
                 case "float":
                     return typeof(double);
                 case "decimal":
-                case "numeric":
-                case "money":
-                case "smallmoney":
                     return typeof(decimal);
-                case "date":
                 case "datetime":
-                case "datetime2":
-                case "smalldatetime":
                     return typeof(DateTime);
-                case "uniqueidentifier":
-                    return typeof(Guid);
                 default:
                     return null;
             }

@@ -80,22 +80,6 @@ namespace Garnono.Hamgamsaz.Stubs
         }
 
         /// <summary>
-        /// The SQLite script that makes the store model's tables.
-        /// </summary>
-        protected override string DbCreateDatabaseScript(string providerManifestToken, StoreItemCollection storeItemCollection)
-        {
-            return CreateScript(storeItemCollection);
-        }
-
-        /// <summary>
-        /// Deletes the catalog file.
-        /// </summary>
-        protected override void DbDeleteDatabase(DbConnection connection, int? commandTimeout, StoreItemCollection storeItemCollection)
-        {
-            StandInCatalogs.Delete(StandInCatalogs.FileFor(connection.ConnectionString, false));
-        }
-
-        /// <summary>
         /// One CREATE TABLE a table: an identity key becomes INTEGER PRIMARY KEY AUTOINCREMENT,
         /// other columns keep their SQL Server type names.
         /// </summary>
@@ -111,38 +95,15 @@ namespace Garnono.Hamgamsaz.Stubs
                 {
                     columns.Add(property == identity
                         ? Quote(property.Name) + " INTEGER PRIMARY KEY AUTOINCREMENT"
-                        : Quote(property.Name) + " " + StoreType(property) + (property.Nullable ? "" : " NOT NULL"));
+                        : Quote(property.Name) + " " + property.TypeName.Replace("(max)", "") + (property.Nullable ? "" : " NOT NULL"));
                 }
-                string keys = string.Join(", ", type.KeyProperties.Select(p => Quote(p.Name)));
                 if (identity == null)
                 {
-                    columns.Add("PRIMARY KEY (" + keys + ")");
-                }
-                else if (type.KeyProperties.Count > 1)
-                {
-                    columns.Add("UNIQUE (" + keys + ")");
+                    columns.Add("PRIMARY KEY (" + string.Join(", ", type.KeyProperties.Select(p => Quote(p.Name))) + ")");
                 }
                 script.Append("CREATE TABLE ").Append(Quote(set.Table ?? set.Name)).Append(" (\n    ").Append(string.Join(",\n    ", columns)).Append("\n);\n");
             }
             return script.ToString();
-        }
-
-        private static string StoreType(EdmProperty property)
-        {
-            string name = property.TypeName;
-            if (name.EndsWith("(max)", StringComparison.OrdinalIgnoreCase))
-            {
-                return name.Substring(0, name.Length - 5);
-            }
-            if (property.MaxLength.HasValue && !property.IsMaxLength)
-            {
-                return name + "(" + property.MaxLength.Value + ")";
-            }
-            if ((name == "decimal" || name == "numeric") && property.Precision.HasValue)
-            {
-                return name + "(" + property.Precision.Value + "," + (property.Scale ?? 0) + ")";
-            }
-            return name;
         }
 
         private static string Quote(string name)
