@@ -22,7 +22,8 @@ namespace Garnono.Hamgamsaz.Tests
         [Fact]
         public void ProductsAreSyncedOnceUnderTheLevelZeroGroupOfEachFiscalPeriod()
         {
-            Assert.Equal((1, "تنظمیات لود نشده است"), (Run("sync-products").Code, Run("sync-products").Output.Trim()));
+            var refused = Run("sync-products");
+            Assert.Equal((1, "تنظمیات لود نشده است"), (refused.Code, refused.Output.Trim()));
 
             SaveSetting();
             RunOk("sync-products", "1");
@@ -84,7 +85,8 @@ namespace Garnono.Hamgamsaz.Tests
                 sepand.FACTURE_CONTAINER.Add(new FACTURE_CONTAINER { FACTURE_CONTAINER_ID = 8, FACTURE_ID = 4, WARE_ID = 4, FACTURE_CONTAINER_WARE_QUANTITY_VC = 1 });
                 sepand.SaveChanges();
             }
-            Assert.Equal((1, "محصول به شناسه 4 همگام سازی نشده است و یا وجود ندارد"), (Run("factures", From, To).Code, Run("factures", From, To).Output.Trim()));
+            var refused = Run("factures", From, To);
+            Assert.Equal((1, "محصول به شناسه 4 همگام سازی نشده است و یا وجود ندارد"), (refused.Code, refused.Output.Trim()));
         }
 
         [Fact]
