@@ -146,6 +146,11 @@ namespace Garnono.Hamgamsaz.Tests
         {
             SaveSetting(isAccumulateSending: false);
             RunOk("sync-products");
+            using (var garnono = Garnono())
+            {
+                garnono.C__Customer__.Find(1).AccId = "1101";
+                garnono.SaveChanges();
+            }
             RunOk("sync-factures", From, To);
 
             using (var garnono = Garnono())
@@ -155,6 +160,8 @@ namespace Garnono.Hamgamsaz.Tests
                     invoices.Select(f => (f.FactorNo, f.CustomerId.Value, f.AB0.Value, f.CustomerName)));
                 Assert.Equal(new[] { "2:300", "1:200", "", "1:500" }, invoices.Select(f => string.Join("", f.C__SPCost__.Select(c => c.CType + ":" + c.Amount))));
                 Assert.Equal(new[] { 4, 2, 2, 1 }, invoices.Select(f => garnono.C__SPArticle__.Count(a => a.SPId == f.Id)));
+                Assert.Equal(new[] { "15001", "15001", "15001", "1101" }, invoices.Select(f => f.AccountId));
+                Assert.Equal(1, invoices[3].C__SPCost__.Single().Acc1);
             }
         }
 

@@ -551,13 +551,13 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
             // condition.
             CustomerViewModel customerToSend = null;
             var customer = garnonoSetting.Customer.First(c => c.Id == Settings.CurrentSetting.CustomerId);
-            var mainAccountId = customer.AccFullId;
 
             garnonoContext.Database.ExecuteSqlCommand(string.Format("DBCC CHECKIDENT ('[__SPArticle__]', RESEED, {0})", garnonoSPArticleCounter));
             garnonoContext.Database.ExecuteSqlCommand(string.Format("DBCC CHECKIDENT ('[__SPFactor__]', RESEED, {0})", garnonoFactureCounter));
 
             foreach (var facture in factures)
             {
+                var mainAccountId = customer.AccFullId;
                 if (facture.MemberId > 1)
                 {
                     if (Settings.CurrentSetting.IsSendingCustomer)
