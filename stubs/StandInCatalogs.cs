@@ -12,7 +12,7 @@ using Microsoft.Data.Sqlite;
 namespace Garnono.Hamgamsaz.Stubs
 {
     /// <summary>
-    /// Finds, makes and deletes catalog files, and hands out the shared connection of a catalog
+    /// Finds and makes catalog files, and hands out the shared connection of a catalog
     /// within an ambient transaction.
     /// </summary>
     public static class StandInCatalogs
@@ -51,7 +51,7 @@ namespace Garnono.Hamgamsaz.Stubs
 
         /// <summary>
         /// The file of the catalog a SQL Server connection string names. When the file is missing
-        /// and "&lt;catalog&gt;.sql" lies beside the program, the file is made from that script
+        /// and "&lt;catalog&gt;.sql" lies beside the program, the file is made from that script.
         /// </summary>
         public static string FileFor(string connectionString)
         {
@@ -134,6 +134,31 @@ namespace Garnono.Hamgamsaz.Stubs
             }
         }
 
+        /// <summary>
+        /// Runs a SQLite script on a catalog file (created when missing) in one transaction.
+        /// </summary>
+        internal static void Execute(string path, string script)
+        {
+            using (SqliteConnection connection = Open(path))
+            using (SqliteTransaction transaction = connection.BeginTransaction())
+            using (SqliteCommand command = connection.CreateCommand())
+            {
+                command.Transaction = transaction;
+                command.CommandText = script;
+                command.ExecuteNonQuery();
+                transaction.Commit();
+            }
+        }
+
+        /// <summary>
+        /// The value of a key of a SQL Server connection string, or null.
+        /// </summary>
+        internal static string Value(DbConnectionStringBuilder builder, string key)
+        {
+            object value;
+            return builder.TryGetValue(key, out value) ? Convert.ToString(value) : null;
+        }
+
         private static void RunScript(string script, string path)
         {
             if (!File.Exists(script))
@@ -142,22 +167,8 @@ namespace Garnono.Hamgamsaz.Stubs
             }
             string temporary = path + ".tmp";
             File.Delete(temporary);
-            using (SqliteConnection connection = Open(temporary))
-            using (SqliteTransaction transaction = connection.BeginTransaction())
-            using (SqliteCommand command = connection.CreateCommand())
-            {
-                command.Transaction = transaction;
-                command.CommandText = File.ReadAllText(script);
-                command.ExecuteNonQuery();
-                transaction.Commit();
-            }
+            Execute(temporary, File.ReadAllText(script));
             File.Move(temporary, path);
-        }
-
-        private static string Value(DbConnectionStringBuilder builder, string key)
-        {
-            object value;
-            return builder.TryGetValue(key, out value) ? Convert.ToString(value) : null;
         }
 
         /// <summary>

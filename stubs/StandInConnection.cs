@@ -229,9 +229,7 @@ namespace Garnono.Hamgamsaz.Stubs
 
         private string Part(string key)
         {
-            DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
-            object value;
-            return builder.TryGetValue(key, out value) ? Convert.ToString(value) : null;
+            return StandInCatalogs.Value(new DbConnectionStringBuilder { ConnectionString = connectionString }, key);
         }
     }
 

@@ -68,15 +68,7 @@ namespace Garnono.Hamgamsaz.Stubs
         /// </summary>
         protected override void DbCreateDatabase(DbConnection connection, int? commandTimeout, StoreItemCollection storeItemCollection)
         {
-            using (SqliteConnection sqlite = StandInCatalogs.Open(StandInCatalogs.FileFor(connection.ConnectionString)))
-            using (SqliteTransaction transaction = sqlite.BeginTransaction())
-            using (SqliteCommand command = sqlite.CreateCommand())
-            {
-                command.Transaction = transaction;
-                command.CommandText = CreateScript(storeItemCollection);
-                command.ExecuteNonQuery();
-                transaction.Commit();
-            }
+            StandInCatalogs.Execute(StandInCatalogs.FileFor(connection.ConnectionString), CreateScript(storeItemCollection));
         }
 
         /// <summary>
@@ -162,7 +154,7 @@ namespace Garnono.Hamgamsaz.Stubs
                 StandInCommand command = new StandInCommand { CommandText = text, ResultTypes = resultTypes };
                 foreach (KeyValuePair<string, object> parameter in parameters)
                 {
-                    command.Parameters.Add(new SqliteParameter(parameter.Key, parameter.Value ?? DBNull.Value));
+                    command.Parameters.Add(new SqliteParameter(parameter.Key, parameter.Value));
                 }
                 return command;
             }
