@@ -41,10 +41,9 @@ namespace Garnono.Hamgamsaz
             string SepandDatabaseCatalog = "";
             string SepandDatabaseConnectionString = "";
             string SepandMiddleDatabaseConnectionString = "";
-            // The catalog is found only when a ';'-separated segment starts exactly with lowercase
-            // "initial catalog=", with no leading space. That prefix is then removed, leaving just
-            // the name.
-            string GarnonoDatabaseCatalog = ConfigurationManager.AppSettings["GarnonoConnectionString"].Split(';').FirstOrDefault(s => s.StartsWith("initial catalog=")).Replace("initial catalog=", "");
+            // The catalog is the ';'-separated segment that starts with "initial catalog=", in any
+            // case and with its spaces trimmed, less that prefix. Without one the name stays empty.
+            string GarnonoDatabaseCatalog = ConfigurationManager.AppSettings["GarnonoConnectionString"].Split(';').Select(s => s.Trim()).FirstOrDefault(s => s.StartsWith("initial catalog=", StringComparison.OrdinalIgnoreCase))?.Substring("initial catalog=".Length);
             string GarnonoDatabaseConnectionString = ConfigurationManager.AppSettings["GarnonoConnectionString"];
             if (!File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ras.cfg")))
                 throw new Exception("در مسیر نصب برنامه موجود نمی باشد RAS.cfg فایل");

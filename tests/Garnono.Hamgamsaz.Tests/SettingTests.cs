@@ -26,14 +26,22 @@ namespace Garnono.Hamgamsaz.Tests
             NameValueCollection appSettings = ConfigurationManager.AppSettings;
             typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(appSettings, false);
             string middleName = appSettings["SepandMiddleDatabaseName"];
-            appSettings["SepandMiddleDatabaseName"] = "";
+            string garnonoString = appSettings["GarnonoConnectionString"];
             try
             {
+                appSettings["GarnonoConnectionString"] = "data source=localhost; Initial Catalog=Garnono;user id=sa;password=;";
+                Assert.Contains("سال مالی", RunOk("branches"));
+                Assert.Equal("Garnono", ConnectionString.GetConnectionStringForGarnono().DatabaseName);
+                appSettings["GarnonoConnectionString"] = "data source=localhost;user id=sa;password=;";
+                Assert.Equal((1, "لطفا نام دیتابیس پیوست و سپند - میانه را مشخص نمایید"), Trimmed(Run("branches")));
+                appSettings["GarnonoConnectionString"] = garnonoString;
+                appSettings["SepandMiddleDatabaseName"] = "";
                 Assert.Equal((1, "لطفا نام دیتابیس پیوست و سپند - میانه را مشخص نمایید"), Trimmed(Run("branches")));
             }
             finally
             {
                 appSettings["SepandMiddleDatabaseName"] = middleName;
+                appSettings["GarnonoConnectionString"] = garnonoString;
             }
 
             string rasCfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ras.cfg");

@@ -25,20 +25,26 @@ namespace Garnono.Hamgamsaz.Tests
             var refused = Run("sync-products");
             Assert.Equal((1, "تنظمیات لود نشده است"), (refused.Code, refused.Output.Trim()));
 
+            // Branch 10 of another installation keeps its own group in the same catalog.
+            using (var garnono = Garnono())
+            {
+                garnono.C__Merchandise__.Add(new C__Merchandise__ { Id = 2, Code = "2", Name = "غذاهای سپند10(هشدار : تغییر نام ندهید)", MLevel = 0, IsGroup = 1, G1 = "2", G2 = "0", G3 = "0", FPId = 2 });
+                garnono.SaveChanges();
+            }
             SaveSetting();
             RunOk("sync-products", "1");
             using (var garnono = Garnono())
             using (var middle = Middle())
             {
-                C__Merchandise__ levelZero = garnono.C__Merchandise__.Single(m => m.Name.Contains("سپند1"));
-                Assert.Equal(("2", "2", (short)2), (levelZero.Code, levelZero.G1, levelZero.FPId));
-                Assert.Equal(new[] { "2001", "2001001", "2001002", "2002", "2002001", "2002002", "2003", "2003001", "2004", "2004001", "2004002" },
+                C__Merchandise__ levelZero = garnono.C__Merchandise__.Single(m => m.Name == "غذاهای سپند1(هشدار : تغییر نام ندهید)");
+                Assert.Equal(("3", "3", (short)2), (levelZero.Code, levelZero.G1, levelZero.FPId));
+                Assert.Equal(new[] { "3001", "3001001", "3001002", "3002", "3002001", "3002002", "3003", "3003001", "3004", "3004001", "3004002" },
                     garnono.C__Merchandise__.Where(m => m.MLevel > 0).OrderBy(m => m.Id).Select(m => m.Code));
-                C__Merchandise__ ware = garnono.C__Merchandise__.Single(m => m.Code == "2003001");
+                C__Merchandise__ ware = garnono.C__Merchandise__.Single(m => m.Code == "3003001");
                 Assert.Equal(("نوشابه-شعبه مرکزی", 30000d, (short)1, (short)1, (short)2), (ware.Name, ware.UnitPrice.Value, ware.MType, ware.UnitId, ware.MLevel));
-                Assert.Equal((short)6, garnono.C__Merchandise__.Single(m => m.Code == "2004002").MType);
+                Assert.Equal((short)6, garnono.C__Merchandise__.Single(m => m.Code == "3004002").MType);
                 Assert.Equal(11, middle.WareMerchandises.Count());
-                Assert.Equal("2002002", middle.WareMerchandises.Single(w => w.SepandId == 3 && w.MerchandiseTypeId == (short)ProductTypes.Ware).Code);
+                Assert.Equal("3002002", middle.WareMerchandises.Single(w => w.SepandId == 3 && w.MerchandiseTypeId == (short)ProductTypes.Ware).Code);
             }
 
             using (var sepand = Sepand())
@@ -52,10 +58,10 @@ namespace Garnono.Hamgamsaz.Tests
             using (var garnono = Garnono())
             using (var middle = Middle())
             {
-                Assert.Equal(new[] { "2003002" }, middle.WareMerchandises.Where(w => w.Id > 11).Select(w => w.Code));
-                Assert.Equal(new[] { (short)2, (short)1 }, garnono.C__Merchandise__.Where(m => m.Name.Contains("سپند1")).Select(m => m.FPId));
+                Assert.Equal(new[] { "3003002" }, middle.WareMerchandises.Where(w => w.Id > 11).Select(w => w.Code));
+                Assert.Equal(new[] { (short)2, (short)1 }, garnono.C__Merchandise__.Where(m => m.Name == "غذاهای سپند1(هشدار : تغییر نام ندهید)").Select(m => m.FPId));
                 Assert.Equal(12, garnono.C__Merchandise__.Count(m => m.FPId == 2 && m.MLevel > 0));
-                Assert.Equal(12, garnono.C__Merchandise__.Count(m => m.FPId == 1 && m.MLevel > 0 && m.G1 == "2"));
+                Assert.Equal(12, garnono.C__Merchandise__.Count(m => m.FPId == 1 && m.MLevel > 0 && m.G1 == "3"));
             }
         }
 

@@ -18,6 +18,12 @@ namespace Garnono.Hamgamsaz.Services.Garnono
         private readonly string sepandLevelZeroCodeName = "سپند" + ConfigurationManager.AppSettings["SepandDistinctBranchId"];
 
         /// <summary>
+        /// The fragment with the "(" that follows it in the group's name, so that branch 1 does not
+        /// take branch 10's group.
+        /// </summary>
+        private string SepandLevelZeroNamePart => sepandLevelZeroCodeName + "(";
+
+        /// <summary>
         /// Returns the G1 code of the group for the current fiscal period, adding the row first if
         /// it is missing.
         /// </summary>
@@ -27,7 +33,7 @@ namespace Garnono.Hamgamsaz.Services.Garnono
             {
                 // Searches every fiscal period, so an existing group from any earlier period
                 // counts as found here.
-                var primarySepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.Name.Contains(sepandLevelZeroCodeName));
+                var primarySepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.Name.Contains(SepandLevelZeroNamePart));
                 if (primarySepandLevelZero == null)
                 {
                     // Ids are assigned by hand as max plus one; on an empty table the first id is
@@ -77,7 +83,7 @@ namespace Garnono.Hamgamsaz.Services.Garnono
                 else
                 {
                     // Same match as above, narrowed to the current fiscal period.
-                    var sepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.FPId == DAL.SepandGarnonoMiddle.ViewModels.Settings.CurrentSetting.FiscalPeriodId && m.Name.Contains(sepandLevelZeroCodeName));
+                    var sepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.FPId == DAL.SepandGarnonoMiddle.ViewModels.Settings.CurrentSetting.FiscalPeriodId && m.Name.Contains(SepandLevelZeroNamePart));
                     if (sepandLevelZero == null)
                     {
                         var maxId = ctx.C__Merchandise__.Max(d => (int?)d.Id) ?? 0;
@@ -134,14 +140,14 @@ namespace Garnono.Hamgamsaz.Services.Garnono
         {
             using (var ctx = new GarnonoEntities(ConnectionString.GetConnectionStringForGarnono().ModelConnectionString))
             {
-                var primarySepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.Name.Contains(sepandLevelZeroCodeName));
+                var primarySepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.Name.Contains(SepandLevelZeroNamePart));
                 if (primarySepandLevelZero == null)
                 {
                     throw new Exception("کد سطح صفر نامعتبر می باشد");
                 }
                 else
                 {
-                    var sepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.FPId == DAL.SepandGarnonoMiddle.ViewModels.Settings.CurrentSetting.FiscalPeriodId && m.Name.Contains(sepandLevelZeroCodeName));
+                    var sepandLevelZero = ctx.C__Merchandise__.FirstOrDefault(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0 && m.FPId == DAL.SepandGarnonoMiddle.ViewModels.Settings.CurrentSetting.FiscalPeriodId && m.Name.Contains(SepandLevelZeroNamePart));
                     if (sepandLevelZero == null)
                     {
                         throw new Exception("کد سطح صفر نامعتبر می باشد");

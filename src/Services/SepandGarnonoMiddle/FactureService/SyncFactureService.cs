@@ -184,10 +184,10 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
         /// </summary>
         private void CreateSalePercentage(List<SepandFacture> factures, GarnonoSettingViewModel garnonoSetting, GarnonoEntities garnonoContext, SepandEntities sepandContext)
         {
-            // Totals are summed as long and then widened to float. For example, totals of
+            // Totals are summed as long and then widened to double. For example, totals of
             // 1,000,000 and 500,000 with a SalePercentage of 2 give 1,500,000 * 2 / 100 = 30,000.
-            float totalFactureAmount = factures.Sum(f => (long)f.TotalPrice);
-            int percentageAmount = Convert.ToInt32(totalFactureAmount * Convert.ToSingle(Settings.CurrentSetting.SalePercentage.GetValueOrDefault()) / 100f);
+            double totalFactureAmount = factures.Sum(f => (long)f.TotalPrice);
+            int percentageAmount = Convert.ToInt32(totalFactureAmount * Convert.ToDouble(Settings.CurrentSetting.SalePercentage.GetValueOrDefault()) / 100d);
 
             // A zero amount writes no voucher. This return comes before the account check, so
             // missing revenue settings only raise an error when there is something to post.
