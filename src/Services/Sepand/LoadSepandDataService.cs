@@ -20,13 +20,13 @@ namespace Garnono.Hamgamsaz.Services.Sepand
 
                 List<DESCRIPTION> descriptions = context.DESCRIPTIONs.Include("Branch").ToList();
 
-                // The two fixed services go first in a category with id 0 and price 0. Their ids 1
-                // and 2 are fixed values and do not come from the database.
+                // The two fixed services go first in a category with id 0 and price 0. Their ids are
+                // the fixed ServiceVirtualId values and do not come from the database.
                 SepandSyncCategoryViewModel serviceCategoryViewModel = new SepandSyncCategoryViewModel("خدمات", 0, 0, ProductTypes.ServiceCategory);
 
-                serviceCategoryViewModel.SepandSyncProductViewModels.Add(new SepandSyncProductViewModel("هزینه حمل", 1, 0, ProductTypes.Service));
+                serviceCategoryViewModel.SepandSyncProductViewModels.Add(new SepandSyncProductViewModel("هزینه حمل", (int)ServiceVirtualId.DeliveryPrice, 0, ProductTypes.Service));
 
-                serviceCategoryViewModel.SepandSyncProductViewModels.Add(new SepandSyncProductViewModel("حق سرویس", 2, 0, ProductTypes.Service));
+                serviceCategoryViewModel.SepandSyncProductViewModels.Add(new SepandSyncProductViewModel("حق سرویس", (int)ServiceVirtualId.ServicePrice, 0, ProductTypes.Service));
 
                 sepandSyncCategoryViewModels.Add(serviceCategoryViewModel);
 
