@@ -29,25 +29,25 @@ namespace Garnono.Hamgamsaz.Services.Sepand
         /// <summary>
         /// دریافت صورتحساب های همگام  نشده به پیوست
         /// </summary>
-        public List<SepandFacture> GetNotSyncedFactures(DateTime fromdate, DateTime toDate, int? branchId)
+        public List<SepandFacture> GetNotSyncedFactures(DateTime fromDate, DateTime toDate, int? branchId)
         {
             var result = new List<SepandFacture>();
             // Only accounting merchandise under this level-zero code in the current fiscal period
             // can be matched, so a code that exists in another period or group is treated as
             // unsynced.
             var levelZeroMainSepandCategoryCode = garnonoLevelZeroService.GetLevelZeroSepandCodeForCurrentFiscalPeriod();
-            var sepandPriorData = new List<WareMerchandise>();
-            var Garnonodetailedsubjects = new List<C__Merchandise__>();
-            using (var others = new SepandGarnonoMiddleEntities(ConnectionString.GetConnectionStringForSepandMiddle().ModelConnectionString))
+            var wareMerchandises = new List<WareMerchandise>();
+            var garnonoMerchandises = new List<C__Merchandise__>();
+            using (var middleContext = new SepandGarnonoMiddleEntities(ConnectionString.GetConnectionStringForSepandMiddle().ModelConnectionString))
             {
                 // The whole mapping table is loaded into memory once and searched per line instead
                 // of queried per facture.
-                sepandPriorData = others.WareMerchandises.ToList();
+                wareMerchandises = middleContext.WareMerchandises.ToList();
             }
 
             using (var garnonoEntities = new GarnonoEntities(ConnectionString.GetConnectionStringForGarnono().ModelConnectionString))
             {
-                Garnonodetailedsubjects = garnonoEntities.C__Merchandise__
+                garnonoMerchandises = garnonoEntities.C__Merchandise__
                     .Where(m => m.FPId == Settings.CurrentSetting.FiscalPeriodId && m.G1 == levelZeroMainSepandCategoryCode).ToList();
             }
             using (var sepandEntities = new SepandEntities(ConnectionString.GetConnectionStringForSepand().ModelConnectionString))
@@ -55,8 +55,8 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                 var factures = sepandEntities.FACTUREs
                     .Include("MEMBER")
                     .Include("FACTURE_CONTAINER.FACTURE_CONTAINER_DESCRIPTION")
-                    .Where(f => (f.FACTURE_ACCOUNTING_KIND_IN == null || f.FACTURE_ACCOUNTING_KIND_IN != (bool?)true) && (f.IsSynced == null || f.IsSynced == false)
-                                && (branchId == null || f.BranchId == branchId) && f.FACTURE_TIMEDATE_DT >= fromdate && f.FACTURE_TIMEDATE_DT <= toDate);
+                    .Where(f => (f.FACTURE_ACCOUNTING_KIND_IN == null || f.FACTURE_ACCOUNTING_KIND_IN != true) && (f.IsSynced == null || f.IsSynced == false)
+                                && (branchId == null || f.BranchId == branchId) && f.FACTURE_TIMEDATE_DT >= fromDate && f.FACTURE_TIMEDATE_DT <= toDate);
                 // The query runs lazily while the Sepand context is still open; results must be
                 // consumed inside this using block.
                 foreach (var facture in factures)
@@ -90,33 +90,33 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                         // Each description line is emitted before its parent ware line, so a
                         // container produces its descriptions first and the ware last; description
                         // lines take the container's ware quantity, not a quantity of their own.
-                        foreach (var factureContainerDescripton in factureContainer.FACTURE_CONTAINER_DESCRIPTION)
+                        foreach (var factureContainerDescription in factureContainer.FACTURE_CONTAINER_DESCRIPTION)
                         {
                             // SingleOrDefault throws if the middle store holds two rows with the
                             // same Sepand id and type, so duplicate mappings fail the whole run
                             // rather than picking one; FirstOrDefault is used on the accounting
                             // side, where the first matching code wins.
                             var descriptionCode =
-                                sepandPriorData.SingleOrDefault(p =>
-                                    p.SepandId == factureContainerDescripton.DESCRIPTION_ID &&
+                                wareMerchandises.SingleOrDefault(p =>
+                                    p.SepandId == factureContainerDescription.DESCRIPTION_ID &&
                                     p.MerchandiseTypeId == (int)ProductTypes.Description)?.Code;
                             // A missing mapping or an empty code aborts the entire call, so one
                             // unmapped description discards every facture already collected.
                             if (string.IsNullOrEmpty(descriptionCode))
                             {
-                                throw new Exception($"توضیحات به شناسه {factureContainerDescripton.DESCRIPTION_ID} همگام سازی نشده است و یا وجود ندارد");
+                                throw new Exception($"توضیحات به شناسه {factureContainerDescription.DESCRIPTION_ID} همگام سازی نشده است و یا وجود ندارد");
                             }
                             int? descriptionMerchandiseId =
-                                Garnonodetailedsubjects.FirstOrDefault(p => p.Code == descriptionCode)?.Id;
+                                garnonoMerchandises.FirstOrDefault(p => p.Code == descriptionCode)?.Id;
                             if (descriptionMerchandiseId == null)
                             {
-                                throw new Exception($"توضیحات به شناسه {factureContainerDescripton.DESCRIPTION_ID} همگام سازی نشده است و یا وجود ندارد");
+                                throw new Exception($"توضیحات به شناسه {factureContainerDescription.DESCRIPTION_ID} همگام سازی نشده است و یا وجود ندارد");
                             }
-                            var sepandFactureItems = new SepandFactureItems
+                            var descriptionItem = new SepandFactureItems
                             {
                                 Quantity = Math.Abs(factureContainer.FACTURE_CONTAINER_WARE_QUANTITY_VC ?? 0),
-                                UnitPrice = factureContainerDescripton.DESCRIPTION_PRICE_IN ?? 0,
-                                ProductId = factureContainerDescripton.DESCRIPTION_ID, ProductType = ProductTypes.Description,
+                                UnitPrice = factureContainerDescription.DESCRIPTION_PRICE_IN ?? 0,
+                                ProductId = factureContainerDescription.DESCRIPTION_ID, ProductType = ProductTypes.Description,
                                 MerchandiseId = (int) descriptionMerchandiseId,
                                 DiscountPrice = 0,
                                 TaxPrice = 0,
@@ -125,35 +125,35 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                                 SalesAccountId = Settings.CurrentSetting.SalesAccountId
                               
                             };
-                            sepandFactureViewModel.Items.Add(sepandFactureItems);
+                            sepandFactureViewModel.Items.Add(descriptionItem);
                         }
 
-                        string wareCode = sepandPriorData
+                        string wareCode = wareMerchandises
                             .SingleOrDefault(p => p.SepandId == factureContainer.WARE_ID && p.MerchandiseTypeId == (int)ProductTypes.Ware)?.Code;
                         if (string.IsNullOrEmpty(wareCode))
                         {
                             throw new Exception($"محصول به شناسه {factureContainer.WARE_ID} همگام سازی نشده است و یا وجود ندارد");
                         }
-                        int? MerchandiseId =
-                           Garnonodetailedsubjects.FirstOrDefault(p => p.Code == wareCode)?.Id;
-                        if (MerchandiseId == null)
+                        int? wareMerchandiseId =
+                           garnonoMerchandises.FirstOrDefault(p => p.Code == wareCode)?.Id;
+                        if (wareMerchandiseId == null)
                         {
                             throw new Exception($"محصول به شناسه {factureContainer.WARE_ID} همگام سازی نشده است و یا وجود ندارد");
                         }
-                        var sepandFactureItem2 = new SepandFactureItems
+                        var wareItem = new SepandFactureItems
                         {
                             Quantity = Math.Abs(factureContainer.FACTURE_CONTAINER_WARE_QUANTITY_VC ?? 0),
                             UnitPrice = factureContainer.FACTURE_CONTAINER_WARE_PRICE_IN ?? 0,
                             ProductId = factureContainer.WARE_ID ?? 0,
                             ProductType = ProductTypes.Ware,
-                            MerchandiseId = (int)MerchandiseId,
+                            MerchandiseId = (int)wareMerchandiseId,
                             DiscountPrice = factureContainer.DiscountPrice ?? 0,
                             TaxPrice =  factureContainer.TaxPrice ?? 0,
                             Description = factureContainer.FACTURE_CONTAINER_DESCRIPTION_VC,
                             CostCenterFloatingAccountId = Settings.CurrentSetting.CostCenterFloatingAccountId,
                             SalesAccountId = Settings.CurrentSetting.SalesAccountId
                         };
-                        sepandFactureViewModel.Items.Add(sepandFactureItem2);
+                        sepandFactureViewModel.Items.Add(wareItem);
 
                     }
                     // Service and delivery are added only when strictly positive; a zero or
@@ -161,31 +161,31 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                     if (sepandFactureViewModel.ServicePrice > 0)
                     {
                         string serviceCode =
-                             sepandPriorData.SingleOrDefault(p => p.SepandId == (int)ServiceVirtualId.ServicePrice && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
+                             wareMerchandises.SingleOrDefault(p => p.SepandId == (int)ServiceVirtualId.ServicePrice && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
                         if (string.IsNullOrEmpty(serviceCode))
                         {
-                            throw new Exception($"خدمات همگام سازی نشده است و یا وجود ندارد");
+                            throw new Exception("خدمات همگام سازی نشده است و یا وجود ندارد");
                         }
-                        int? MerchandiseId =
-                           Garnonodetailedsubjects.FirstOrDefault(p => p.Code == serviceCode)?.Id;
-                        if (MerchandiseId == null)
+                        int? serviceMerchandiseId =
+                           garnonoMerchandises.FirstOrDefault(p => p.Code == serviceCode)?.Id;
+                        if (serviceMerchandiseId == null)
                         {
-                            throw new Exception($"خدمات همگام سازی نشده است و یا وجود ندارد");
+                            throw new Exception("خدمات همگام سازی نشده است و یا وجود ندارد");
                         }
-                        var sepandFactureItem3 = new SepandFactureItems
+                        var serviceItem = new SepandFactureItems
                         {
                             Quantity = 1,
                             UnitPrice = sepandFactureViewModel.ServicePrice,
                             ProductId = (int)ServiceVirtualId.ServicePrice,
                             ProductType = ProductTypes.Service,
-                            MerchandiseId = (int)MerchandiseId,
+                            MerchandiseId = (int)serviceMerchandiseId,
                             DiscountPrice = 0,
                             TaxPrice = 0,
                             Description = "service fee",
                             CostCenterFloatingAccountId = 0,
                             SalesAccountId = Settings.CurrentSetting.ServicePriceAccountId
                         };
-                        sepandFactureViewModel.Items.Add(sepandFactureItem3);
+                        sepandFactureViewModel.Items.Add(serviceItem);
 
                     }
                     // Delivery is the only fee line that carries discount and tax, taken from the
@@ -193,31 +193,31 @@ namespace Garnono.Hamgamsaz.Services.Sepand
                     if (sepandFactureViewModel.DeliveryPrice > 0)
                     {
                         string deliveryCode =
-                            sepandPriorData.SingleOrDefault(p => p.SepandId == (int)ServiceVirtualId.DeliveryPrice && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
+                            wareMerchandises.SingleOrDefault(p => p.SepandId == (int)ServiceVirtualId.DeliveryPrice && p.MerchandiseTypeId == (int)ProductTypes.Service)?.Code;
                         if (string.IsNullOrEmpty(deliveryCode))
                         {
-                            throw new Exception($"خدمات همگام سازی نشده است و یا وجود ندارد");
+                            throw new Exception("خدمات همگام سازی نشده است و یا وجود ندارد");
                         }
-                        int? MerchandiseId =
-                           Garnonodetailedsubjects.FirstOrDefault(p => p.Code == deliveryCode)?.Id;
-                        if (MerchandiseId == null)
+                        int? deliveryMerchandiseId =
+                           garnonoMerchandises.FirstOrDefault(p => p.Code == deliveryCode)?.Id;
+                        if (deliveryMerchandiseId == null)
                         {
-                            throw new Exception($"خدمات همگام سازی نشده است و یا وجود ندارد");
+                            throw new Exception("خدمات همگام سازی نشده است و یا وجود ندارد");
                         }
-                        var sepandFactureItem4 = new SepandFactureItems
+                        var deliveryItem = new SepandFactureItems
                         {
                             Quantity = 1,
                             UnitPrice = sepandFactureViewModel.DeliveryPrice,
                             ProductType = ProductTypes.Service,
                             ProductId = (int)ServiceVirtualId.DeliveryPrice,
-                            MerchandiseId = (int)MerchandiseId,
+                            MerchandiseId = (int)deliveryMerchandiseId,
                             DiscountPrice = sepandFactureViewModel.DeliveryDiscountPrice,
                             Description = "delivery fee",
                             TaxPrice = sepandFactureViewModel.DeliveryTaxPrice,
                             CostCenterFloatingAccountId = 0,
                             SalesAccountId = Settings.CurrentSetting.DeliveryPriceAccountId
                         };
-                        sepandFactureViewModel.Items.Add(sepandFactureItem4);
+                        sepandFactureViewModel.Items.Add(deliveryItem);
 
                     }
                     result.Add(sepandFactureViewModel);
