@@ -59,13 +59,13 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.ProductService
                     {
                         try
                         {
-                            int garnonoCategoryId = 0;
+                            int garnonoMerchandiseId = 0;
 
                             // Ids are assigned by hand from the current maximum, counting up by
                             // one per inserted row; an empty table starts at 1. The maximum is
                             // read inside the transaction, but nothing here locks the table
                             // against concurrent inserts.
-                            garnonoCategoryId = garnonoContext.C__Merchandise__.Max(d => (int?)d.Id) ?? 0;
+                            garnonoMerchandiseId = garnonoContext.C__Merchandise__.Max(d => (int?)d.Id) ?? 0;
 
                             // This query is not materialized. Each Any() below sends a fresh query
                             // limited to this fiscal period and level-zero G1, and rows added to
@@ -92,10 +92,10 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.ProductService
                                 // one can be written without the other.
                                 if (!existingGarnonoProducts.Any(m => m.Code == category.Code))
                                 {
-                                    garnonoCategoryId++;
+                                    garnonoMerchandiseId++;
                                     garnonoContext.C__Merchandise__.Add(new C__Merchandise__
                                     {
-                                        Id = garnonoCategoryId,
+                                        Id = garnonoMerchandiseId,
                                         Code = category.Code,
                                         Name = category.Name,
                                         UnitId = (short)pardisUnitId,
@@ -141,31 +141,31 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.ProductService
                                 }
 
 
-                                foreach (var subCategory in category.Products)
+                                foreach (var product in category.Products)
                                 {
                                     // Items are inserted as level-2, non-group rows. The price is
                                     // converted to double; AuxUnitId is 1 only for Ware.
-                                    if (!existingGarnonoProducts.Any(m => m.Code == subCategory.Code))
+                                    if (!existingGarnonoProducts.Any(m => m.Code == product.Code))
                                     {
-                                        garnonoCategoryId++;
+                                        garnonoMerchandiseId++;
                                         garnonoContext.C__Merchandise__.Add(new C__Merchandise__
                                         {
-                                            Id = garnonoCategoryId,
-                                            Code = subCategory.Code,
-                                            Name = subCategory.Name,
-                                            UnitPrice = (double)subCategory.Price,
+                                            Id = garnonoMerchandiseId,
+                                            Code = product.Code,
+                                            Name = product.Name,
+                                            UnitPrice = product.Price,
                                             MaxPrice = 0,
                                             MinPrice = 0,
                                             UnitId = (short)defaultUnitId,
-                                            AuxUnitId = subCategory.ProductType == ProductTypes.Ware ? (short)1 : (short)0,
-                                            MType = GetMType(subCategory.ProductType),
+                                            AuxUnitId = product.ProductType == ProductTypes.Ware ? (short)1 : (short)0,
+                                            MType = GetMType(product.ProductType),
                                             ValuationId = 0,
                                             MLevel = 2,
                                             IsGroup = 0,
                                             Blocked = 0,
-                                            G1 = subCategory.G1,
-                                            G2 = subCategory.G2,
-                                            G3 = subCategory.G3,
+                                            G1 = product.G1,
+                                            G2 = product.G2,
+                                            G3 = product.G3,
                                             FPId = DAL.SepandGarnonoMiddle.ViewModels.Settings.CurrentSetting.FiscalPeriodId,
                                             LName = "",
                                             TNum = "",
@@ -187,16 +187,16 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.ProductService
                                         });
                                     }
 
-                                    if (!subCategory.IsSynced)
+                                    if (!product.IsSynced)
                                     {
                                         middleContext.WareMerchandises.Add(new WareMerchandise
                                         {
-                                            Code = subCategory.Code,
-                                            G1 = subCategory.G1,
-                                            G2 = subCategory.G2,
-                                            G3 = subCategory.G3,
-                                            MerchandiseTypeId = (byte)subCategory.ProductType,
-                                            SepandId = subCategory.SepandId
+                                            Code = product.Code,
+                                            G1 = product.G1,
+                                            G2 = product.G2,
+                                            G3 = product.G3,
+                                            MerchandiseTypeId = (byte)product.ProductType,
+                                            SepandId = product.SepandId
                                         });
                                     }
                                 }
@@ -280,22 +280,22 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.ProductService
                 // parsed with Convert.ToInt32, so a non-numeric G2 or G3 throws here.
                 var lastCategoryCodeInLevelTwo = existingCategory == null ? "000" : localProducts.Where(p => p.G2 == existingCategory.G2).Max(p => Convert.ToInt32(p.G3)).ToString("000");
 
-                SyncCategory garnonoCategoryList;
+                SyncCategory garnonoCategory;
 
                 if (existingCategory != null)
                 {
-                    garnonoCategoryList = new SyncCategory(category.Name, category.SepandId, category.Price, category.ProductType, levelZeroMainSepandCategoryCode, existingCategory.G2, existingCategory.G3, existingCategory.Code, true);
+                    garnonoCategory = new SyncCategory(category.Name, category.SepandId, category.Price, category.ProductType, levelZeroMainSepandCategoryCode, existingCategory.G2, existingCategory.G3, existingCategory.Code, true);
                 }
                 else
                 {
                     // A new group always gets G3 "0"; it sits at level one and is identified by G2
                     // alone.
-                    garnonoCategoryList = new SyncCategory(category.Name, category.SepandId, category.Price, category.ProductType, levelZeroMainSepandCategoryCode, lastCategoryCodeInLevelOne, "0", "", false);
+                    garnonoCategory = new SyncCategory(category.Name, category.SepandId, category.Price, category.ProductType, levelZeroMainSepandCategoryCode, lastCategoryCodeInLevelOne, "0", "", false);
 
                     // Later new groups start from this G2 value. SyncCategory itself is expected
                     // to produce the next code from it, so the next new group continues from the
                     // previous one, not from the stored maximum.
-                    lastCategoryCodeInLevelOne = garnonoCategoryList.G2;
+                    lastCategoryCodeInLevelOne = garnonoCategory.G2;
                 }
 
                 foreach (var ware in category.SepandSyncProductViewModels)
@@ -309,7 +309,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.ProductService
                     }
                     else
                     {
-                        garnonoProduct = new SyncProduct(ware.Name, ware.SepandId, ware.Price, ware.ProductType, levelZeroMainSepandCategoryCode, garnonoCategoryList.G2, lastCategoryCodeInLevelTwo, "", false);
+                        garnonoProduct = new SyncProduct(ware.Name, ware.SepandId, ware.Price, ware.ProductType, levelZeroMainSepandCategoryCode, garnonoCategory.G2, lastCategoryCodeInLevelTwo, "", false);
 
                         // Same chaining for new items: each new item's G3 is taken as the base for
                         // the next new item in this group. The base resets per group: "000" for a
@@ -317,11 +317,11 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.ProductService
                         lastCategoryCodeInLevelTwo = garnonoProduct.G3;
                     }
 
-                    garnonoCategoryList.Products.Add(garnonoProduct);
+                    garnonoCategory.Products.Add(garnonoProduct);
                 }
 
 
-                garnonoSyncCategory.Add(garnonoCategoryList);
+                garnonoSyncCategory.Add(garnonoCategory);
             }
 
 
