@@ -44,7 +44,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
                         // inside a cached Mobile or Tell value. An empty or null facture number
                         // never matches, and null cached fields count as no match. When several
                         // customers match, the first in cache order wins.
-                        var existedContact = garnonoSetting.Customer
+                        var existingContact = garnonoSetting.Customer
                             .FirstOrDefault(c => (!string.IsNullOrEmpty(facture.MemberPhone) && (
                                 ((c.Mobile?.Contains(facture.MemberPhone) ?? false)) ||
                                 ((c.Tell?.Contains(facture.MemberPhone) ?? false))
@@ -57,7 +57,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
 
                         // A second facture with the same number finds the entry added below, so
                         // each member is registered once per run.
-                        if (existedContact == null)
+                        if (existingContact == null)
                         {
                             customerCodeCounter++;
 
@@ -187,7 +187,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
             // Totals are summed as long and then widened to double. For example, totals of
             // 1,000,000 and 500,000 with a SalePercentage of 2 give 1,500,000 * 2 / 100 = 30,000.
             double totalFactureAmount = factures.Sum(f => (long)f.TotalPrice);
-            int percentageAmount = Convert.ToInt32(totalFactureAmount * Convert.ToDouble(Settings.CurrentSetting.SalePercentage.GetValueOrDefault()) / 100d);
+            int percentageAmount = Convert.ToInt32(totalFactureAmount * Settings.CurrentSetting.SalePercentage.GetValueOrDefault() / 100d);
 
             // A zero amount writes no voucher. This return comes before the account check, so
             // missing revenue settings only raise an error when there is something to post.
@@ -210,9 +210,9 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
             string description = " بابت درصد از فروش شعبه از تاریخ " + fromDateTime + " تا تاریخ " + toDateTime;
             // Voucher numbers restart per fiscal period, so the next SanadNo is the period's
             // maximum plus one.
-            int transactionSanadNoCounter = Convert.ToInt32(garnonoContext.C__Transaction__.Where(t => t.FPId == Settings.CurrentSetting.FiscalPeriodId).Max(d => d.SanadNo));
+            int transactionSanadNoCounter = garnonoContext.C__Transaction__.Where(t => t.FPId == Settings.CurrentSetting.FiscalPeriodId).Max(d => d.SanadNo);
             // Article numbers are taken from the maximum across all periods, unlike SanadNo.
-            int articleId = Convert.ToInt32(garnonoContext.C__Article__.Max(d => d.Id));
+            int articleId = garnonoContext.C__Article__.Max(d => d.Id);
             // The debit article reads contact.AccId, so CustomerId in settings must point to an
             // existing customer.
             var contact = garnonoContext.C__Customer__.Where(t => t.Id == Settings.CurrentSetting.CustomerId).FirstOrDefault();
@@ -327,7 +327,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
             int garnonoSPArticleCounter = garnonoContext.C__SPArticle__.Max(d => (int?)d.Id).GetValueOrDefault();
             // Invoice numbers restart per fiscal period, so each new invoice takes the period's
             // maximum plus one.
-            int maxGarnonoFactureNo = Convert.ToInt32(garnonoContext.C__SPFactor__.Where(f => f.FPId == Settings.CurrentSetting.FiscalPeriodId).Max(d => d.FactorNo));
+            int maxGarnonoFactureNo = garnonoContext.C__SPFactor__.Where(f => f.FPId == Settings.CurrentSetting.FiscalPeriodId).Max(d => d.FactorNo);
             // First() throws if the default customer is not in the cache.
             var customer = garnonoSetting.Customer.First(c => c.Id == Settings.CurrentSetting.CustomerId);
             var mainAccountId = customer.AccFullId;
@@ -373,7 +373,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
                     AB4 = 0,
                     AB5 = 0,
                     Total = factureGroup.TotalPrice,
-                    Discount = Convert.ToDouble(factureGroup.DiscountPrice),
+                    Discount = factureGroup.DiscountPrice,
                     Expense = factureGroup.RoundAmount,
                     SPDesc = factureGroup.Description,
                     CustomerName = customer.Name,
@@ -463,7 +463,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
                 // Lines are merged when product, unit price, merchandise and product type all
                 // match. Quantity, discount and tax are summed, while the cost centre and sales
                 // account come from the first line in the group.
-                foreach (var itemsGroup in factureGroup.Items.GroupBy(i => new { ProductId = i.ProductId, UnitPrice = i.UnitPrice, MerchandiseId = i.MerchandiseId, ProductType = i.ProductType }).Select(itemsGroup => new SepandFactureItems
+                foreach (var itemsGroup in factureGroup.Items.GroupBy(i => new { i.ProductId, i.UnitPrice, i.MerchandiseId, i.ProductType }).Select(itemsGroup => new SepandFactureItems
                 {
                     ProductId = itemsGroup.Key.ProductId,
                     MerchandiseId = itemsGroup.Key.MerchandiseId,
@@ -546,7 +546,7 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
         {
             int garnonoFactureCounter = garnonoContext.C__SPFactor__.Max(d => (int?)d.Id).GetValueOrDefault();
             int garnonoSPArticleCounter = garnonoContext.C__SPArticle__.Max(d => (int?)d.Id).GetValueOrDefault();
-            int maxGarnonoFactureNo = Convert.ToInt32(garnonoContext.C__SPFactor__.Where(f => f.FPId == Settings.CurrentSetting.FiscalPeriodId).Max(d => d.FactorNo));
+            int maxGarnonoFactureNo = garnonoContext.C__SPFactor__.Where(f => f.FPId == Settings.CurrentSetting.FiscalPeriodId).Max(d => d.FactorNo);
             // Set only for member factures with customer sending on, and read only under that same
             // condition.
             CustomerViewModel customerToSend = null;
@@ -598,8 +598,8 @@ namespace Garnono.Hamgamsaz.Services.SepandGarnonoMiddle.FactureService
                     AB4 = 0,
                     AB5 = 0,
                     Total = facture.TotalPrice,
-                    Discount = Convert.ToDouble(facture.DiscountPrice),
-                    Expense = (facture.RoundAmount),
+                    Discount = facture.DiscountPrice,
+                    Expense = facture.RoundAmount,
                     SPDesc = facture.Description + "; Sepand Factor ID " + facture.Id,
                     CustomerName = facture.MemberId > 1 && Settings.CurrentSetting.IsSendingCustomer ? customerToSend.Name : customer.Name,
                     CustomerPhoneNo = "",
