@@ -43,7 +43,7 @@ namespace Garnono.Hamgamsaz.Services.Garnono
                     // G1 is text, so it is read into memory and converted to int before Max; if
                     // the existing top-level G1 values are "1", "2" and "10", the new code is
                     // "11".
-                    var maxG1 = ctx.C__Merchandise__.Where(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0).ToList().Max(p => { return (int?)Convert.ToInt32(p.G1); }) ?? 0;
+                    var maxG1 = ctx.C__Merchandise__.Where(m => m.G2 == "0" && m.G3 == "0" && m.MLevel == 0).ToList().Max(p => (int?)Convert.ToInt32(p.G1)) ?? 0;
                     var g1 = maxG1 + 1;
                     var code = g1.ToString();
                     ctx.C__Merchandise__.Add(new C__Merchandise__()

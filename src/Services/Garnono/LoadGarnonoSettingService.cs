@@ -76,13 +76,12 @@ namespace Garnono.Hamgamsaz.Services.Garnono
                             where
                                 t1.SetId == 3 && t1.FPId == fiscalPeriodId && t2.FPId == fiscalPeriodId && t1.Id > 0 &&
                                 t2.Id > 0
-                            select t2 into s
                             select new SalesAccountViewModel
                             {
                                 // The join can leave t2.Id null, so a null account id becomes 0
                                 // here instead of failing the projection.
-                                Id = s.Id ?? 0,
-                                Name = s.Name
+                                Id = t2.Id ?? 0,
+                                Name = t2.Name
                             }).ToList(),
                     Account =
                         (from s in ctx.C__Account__
