@@ -11,8 +11,8 @@ using Xunit;
 namespace Garnono.Hamgamsaz.Tests
 {
     /// <summary>
-    /// J1 to J5: the connection strings, the lists the settings screen shows, and the per-branch
-    /// settings stored in the middle database.
+    /// The connection strings, the lists the settings screen shows, and the per-branch settings
+    /// stored in the middle database.
     /// </summary>
     public class SettingTests : CatalogTest
     {

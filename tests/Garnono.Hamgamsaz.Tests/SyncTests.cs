@@ -11,8 +11,8 @@ using Xunit;
 namespace Garnono.Hamgamsaz.Tests
 {
     /// <summary>
-    /// J6 to J9 through the start on the sample catalogs: products, then factures, read back from
-    /// the catalogs the jobs write.
+    /// The sync commands through the start on the sample catalogs: products, then factures, read
+    /// back from the catalogs the jobs write.
     /// </summary>
     public class SyncTests : CatalogTest
     {
